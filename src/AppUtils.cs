@@ -28,7 +28,7 @@ namespace AssemblyMetadata2XMI
             }
             catch (System.ComponentModel.Win32Exception exp) 
             {
-                // The dialog title is AppName, which is empty unless it was set earlier.
+                // The dialog title is AppName, which frmMain sets from APP_NAME when it loads.
                 MessageBox.Show("Unable to Start Web Browser With : " + WebSite, AppName);
                 Trace.WriteLine(exp.Message);
             }

@@ -517,6 +517,7 @@ namespace AssemblyMetadata2XMI
 		{
 			this.oGenXMI = new cGenerationHelper();
 			this.Text = this.APP_NAME;
+			AppUtils.AppName = this.APP_NAME;
 		}
 
 		private void menuItem3_Click(object sender, System.EventArgs e)
