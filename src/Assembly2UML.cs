@@ -197,9 +197,9 @@ namespace AssemblyMetadata2XMI
 							// GetInterface matches by name, so any type implementing IEnumerable
 							// counts here, strings and arrays included.
 							bool isIEnumerable = (property.PropertyType.GetInterface("IEnumerable") != null);
-							// GetMethod("Item") throws AmbiguousMatchException when a type has
-							// more than one overload of Item.
-							bool hasItem = isIEnumerable && (property.PropertyType.GetMethod("Item") != null);
+							// An indexer compiles to get_Item; GetMember lists every overload, where
+							// GetMethod would throw AmbiguousMatchException on a second indexer.
+							bool hasItem = isIEnumerable && (property.PropertyType.GetMember("get_Item").Length != 0);
 
 							// hasAdd is tested only after isCollectionBase, so GetMethod("Add") is
 							// never called on types that are not collections.
@@ -210,9 +210,9 @@ namespace AssemblyMetadata2XMI
 							{
 
 								string associatedClass = "";
-								// The element type comes from the indexer's return type; for a
+								// The element type comes from the first indexer's return type; for a
 								// List<Order>, that is Order's full name.
-								associatedClass = property.PropertyType.GetMethod("Item").ReturnType.FullName;
+								associatedClass = ((MethodInfo) property.PropertyType.GetMember("get_Item")[0]).ReturnType.FullName;
 
 								bool isMultiple=false;
 
@@ -225,9 +225,8 @@ namespace AssemblyMetadata2XMI
 									isMultiple=true;
 								}
 								
-								// Position 8 fills is_B_Ordered here; is_A_Multiple and
-								// is_B_Multiple are always false and true.
-								OnAddAssociation(classType.FullName, associatedClass, "", property.Name, false, true, false,isMultiple,false, true, Visibility.Private, Visibility.Public );
+								// The B end is always ordered; isMultiple gives it its range.
+								OnAddAssociation(classType.FullName, associatedClass, "", property.Name, false, true, false, true, false, isMultiple, Visibility.Private, Visibility.Public );
 							}
 							else if(isCollectionBase && hasAdd)
 							{
@@ -256,7 +255,7 @@ namespace AssemblyMetadata2XMI
 									
 									// Arguments match the indexer branch above, so both collection
 									// shapes appear the same in the model.
-									OnAddAssociation(classType.FullName, associatedClass, "", property.Name, false, true, false,isMultiple,false, true, Visibility.Private, Visibility.Public );
+									OnAddAssociation(classType.FullName, associatedClass, "", property.Name, false, true, false, true, false, isMultiple, Visibility.Private, Visibility.Public );
 
 
 
@@ -326,9 +325,8 @@ namespace AssemblyMetadata2XMI
 		//the visibility is marked private.
 		protected Visibility GetTypeVisibility( Type t )
 		{
-			// Nested types are never IsPublic, even when declared public, so they are always
-			// reported as Private.
-			if( t.IsPublic )
+			// A nested type is never IsPublic, so a public one is told by IsNestedPublic.
+			if( t.IsPublic || t.IsNestedPublic )
 				return Visibility.Public;
 			else
 				return Visibility.Private; 
@@ -417,7 +415,7 @@ namespace AssemblyMetadata2XMI
 		protected bool IsClassProcessable( Type classType )
 		{
 			//Check if not public, and the serailizer is instructed to not process private classes
-			if( ( classType.IsNotPublic ) && ( GenratePrivateClasses == false ) )
+			if( ( GetTypeVisibility( classType ) != Visibility.Public ) && ( GenratePrivateClasses == false ) )
 				return false;
 
 			// Public types, and every type when GenratePrivateClasses is true, are processed.
