@@ -262,7 +262,7 @@ namespace AssemblyMetadata2XMI
 			this.lnkGenerate.TabIndex = 7;
 			this.lnkGenerate.TabStop = true;
 			this.lnkGenerate.Text = "Generate";
-			this.lnkGenerate.TextAlign = System.Drawing.ContentAlignment.TopRight;
+			this.lnkGenerate.TextAlign = System.Drawing.ContentAlignment.TopLeft;
 			this.lnkGenerate.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkGenerate_LinkClicked);
 			// 
 			// mainMenu1
@@ -353,12 +353,17 @@ namespace AssemblyMetadata2XMI
 		/// </summary>
 		public Assembly2UML.ProgressStatus SerializationProgressHandler(Object sender , int MinBound, int MaxBound , int Current, string CurrentTaskDescription)
 		{			
-			// No Idea why these are not properly binding to the progress bar, do it manually :(
-			if(GenerationProgressBar.Minimum != MinBound) GenerationProgressBar.Minimum = MinBound;
-			// Each bound is set only when it differs, to avoid needless repaints. A ProgressBar
-			// throws if Value falls outside Minimum..Maximum, so the bounds are set before Value.
-			if(GenerationProgressBar.Maximum != MaxBound) GenerationProgressBar.Maximum = MaxBound;
-			if(GenerationProgressBar.Value != Current) GenerationProgressBar.Value = Current;			
+			// The worker calls this, so the bar is set on the form's thread. BeginInvoke does not
+			// wait, so CloseForm can join the worker from that thread without a deadlock.
+			this.BeginInvoke(new MethodInvoker(delegate
+			{
+				// No Idea why these are not properly binding to the progress bar, do it manually :(
+				if(GenerationProgressBar.Minimum != MinBound) GenerationProgressBar.Minimum = MinBound;
+				// Each bound is set only when it differs, to avoid needless repaints. A ProgressBar
+				// throws if Value falls outside Minimum..Maximum, so the bounds are set before Value.
+				if(GenerationProgressBar.Maximum != MaxBound) GenerationProgressBar.Maximum = MaxBound;
+				if(GenerationProgressBar.Value != Current) GenerationProgressBar.Value = Current;			
+			}));
 			
 			if(CancelRequested)
 				return Assembly2UML.ProgressStatus.Abort;
@@ -381,14 +386,15 @@ namespace AssemblyMetadata2XMI
 
                 // The link text doubles as the state flag: lnkGenerate_LinkClicked treats a click
                 // as cancel while the text equals CONST_CANCEL_TEXT, and the finally block puts
-                // back "&Generate".
-                lnkGenerate.Text = CONST_CANCEL_TEXT;
+                // back "&Generate". Like every control update below, it is posted to the form's
+                // thread.
+                this.BeginInvoke(new MethodInvoker(delegate { lnkGenerate.Text = CONST_CANCEL_TEXT; }));
 				Assembly oAssembly = Assembly.LoadFrom(this.AssemblyFileName.Text);
 				XMIFormater oXmi = new XMIFormater();
 				Assembly2UML oSrlz = new Assembly2UML(oXmi);
                 
                 //disable all controls in this dialog that should not affect an already running conversion
-                OptionsGroupBox.Enabled = false;
+                this.BeginInvoke(new MethodInvoker(delegate { OptionsGroupBox.Enabled = false; }));
 
 				// The options are read once here, so checkbox changes during a run do not affect
 				// it.
@@ -405,11 +411,14 @@ namespace AssemblyMetadata2XMI
 					oXmi.Save(oXmiFile);
 					oXmiFile.Close();
 
-					//clear progress bar
-					GenerationProgressBar.Value = 0;
+					this.BeginInvoke(new MethodInvoker(delegate
+					{
+						//clear progress bar
+						GenerationProgressBar.Value = 0;
 					
-					//re enable controls
-					this.OptionsGroupBox.Enabled = true;
+						//re enable controls
+						this.OptionsGroupBox.Enabled = true;
+					}));
 				}
 				else
 				{
@@ -445,20 +454,23 @@ namespace AssemblyMetadata2XMI
 					sCrashID = "";
 				}
 				
-				//clear progress bar
-                this.Enabled = true;
-                // Controls are reset on every outcome, including errors and cancels, so the form
-                // is usable again.
-                lnkGenerate.Text = "&Generate";
-				GenerationProgressBar.Value = 0;
+				this.BeginInvoke(new MethodInvoker(delegate
+				{
+					//clear progress bar
+					this.Enabled = true;
+					// Controls are reset on every outcome, including errors and cancels, so the form
+					// is usable again.
+					lnkGenerate.Text = "&Generate";
+					GenerationProgressBar.Value = 0;
 				
-				//re enable controls
-				this.OptionsGroupBox.Enabled = true;						
+					//re enable controls
+					this.OptionsGroupBox.Enabled = true;						
 
-				// Sleep(0) gives up the rest of this thread's time slice before the message box is
-				// shown.
-				System.Threading.Thread.Sleep(0);
-				MessageBox.Show(this, sMessage , this.APP_NAME, MessageBoxButtons.OK, oIcon );
+					// Sleep(0) gives up the rest of this thread's time slice before the message box is
+					// shown.
+					System.Threading.Thread.Sleep(0);
+					MessageBox.Show(this, sMessage , this.APP_NAME, MessageBoxButtons.OK, oIcon );
+				}));
 			}
 		}
 
