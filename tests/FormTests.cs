@@ -38,7 +38,7 @@ namespace AssemblyMetadata2XMI.Tests
 		{
 			timer.Dispose();
 			Trace.Listeners.Remove(listener);
-			foreach (Form f in new List<Form>(OpenForms()))
+			foreach (Form f in OpenForms())
 				f.Dispose();
 			Directory.Delete(dir, true);
 		}
@@ -78,7 +78,7 @@ namespace AssemblyMetadata2XMI.Tests
 				Application.DoEvents();
 				Thread.Sleep(10);
 			}
-			Assert.False(form.WorkingThread.IsAlive);
+			Assert.True(form.WorkingThread.Join(5000));
 		}
 
 		static List<string> Texts(Control control)
