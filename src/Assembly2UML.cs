@@ -367,9 +367,9 @@ namespace AssemblyMetadata2XMI
 			//string to indicate the direction of the parameter
 			string direction = "";
 			//determine the direction
-			direction = "inout";
-			// A parameter with neither IsIn nor IsOut keeps "inout"; a by-ref ref parameter
-			// carries neither flag, so it is also "inout".
+			// A parameter with neither IsIn nor IsOut is "in" when passed by value, and "inout"
+			// when it is a by-ref ref parameter.
+			direction = paramInfo.ParameterType.IsByRef ? "inout" : "in";
 			if( paramInfo.IsIn == true )
 				direction = "in";
 			if( paramInfo.IsOut == true )

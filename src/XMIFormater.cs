@@ -90,6 +90,9 @@ namespace AssemblyMetadata2XMI {
         /// data types with one name collide.
         /// </summary>
         public void AddDataType(string name, Visibility visibility) {
+            // A generic type parameter, such as the T of a generic method, has no full name, and
+            // so no data type: the cache cannot take a null key.
+            if (name == null) return;
             // get parent tag and add datatype element
             XmlNode parent = GetElementById(null);
             parent = GetOwnedElements(parent);

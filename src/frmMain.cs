@@ -407,9 +407,9 @@ namespace AssemblyMetadata2XMI
 				if(oSrlz.Serialize(oAssembly, new Assembly2UML.SerializationProgressHandler (SerializationProgressHandler)))
 				{
 					// File.Create overwrites an existing file without asking.
-					System.IO.FileStream oXmiFile = System.IO.File.Create(this.XMIFileName.Text) ;
-					oXmi.Save(oXmiFile);
-					oXmiFile.Close();
+					// using closes the file even when Save throws.
+					using(System.IO.FileStream oXmiFile = System.IO.File.Create(this.XMIFileName.Text))
+						oXmi.Save(oXmiFile);
 
 					this.BeginInvoke(new MethodInvoker(delegate
 					{

@@ -57,7 +57,10 @@ namespace AssemblyMetadata2XMI.Tests
 			One(xmi, "//UML:Class[@xmi.id='Samples.Book']/UML:Namespace.ownedElement/UML:Generalization[@parent='Samples.Item' and @child='Samples.Book']");
 
 			XmlElement operation = One(xmi, "//UML:Class[@xmi.id='Samples.Item']/UML:Classifier.feature/UML:Operation[@name='TryDiscount']");
-			Assert.Equal("return System.Boolean|inout System.Int32|out System.Decimal&", Kinds(operation));
+			Assert.Equal("return System.Boolean|in System.Int32|out System.Decimal&", Kinds(operation));
+			// T has no full name, so its parameters carry no type; a ref parameter is inout.
+			operation = One(xmi, "//UML:Class[@xmi.id='Samples.Item']/UML:Classifier.feature/UML:Operation[@name='Pick']");
+			Assert.Equal("return |in |inout System.Int32&", Kinds(operation));
 			One(xmi, "//UML:DataType[@xmi.id='System.Decimal&']");
 
 			Assert.Equal("System.String", One(xmi, "//UML:Class[@xmi.id='Samples.Book']/UML:Classifier.feature/UML:Attribute[@name='Title']").GetAttribute("type"));

@@ -18,6 +18,10 @@ namespace Samples
 			newPrice = Price * (100 - percent) / 100;
 			return percent < 100;
 		}
+		public T Pick<T>(T first, ref int count)
+		{
+			return first;
+		}
 	}
 
 	public class Book : Item
