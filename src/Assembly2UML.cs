@@ -76,8 +76,8 @@ namespace AssemblyMetadata2XMI
 			}
 			
 
-			//create the name spaces in the uml
-			StringCollection namespaceCollection = new StringCollection();
+			//the full names of the types already added to the uml
+			StringCollection addedTypeNames = new StringCollection();
 
 			//enumerate thorugh the types in the assembly
 			Type[] typesColl = assembly.GetTypes();
@@ -90,8 +90,8 @@ namespace AssemblyMetadata2XMI
 					//return false to abort serialization
 					return false;
 
-				//check for name spaces existence
-				if( namespaceCollection.Contains( classType.FullName ) == false )
+				//check whether the type was already added
+				if( addedTypeNames.Contains( classType.FullName ) == false )
 				{
 					// A type is added only once, keyed by full name, so the generalization pass
 					// below can test membership by FullName.
@@ -104,8 +104,8 @@ namespace AssemblyMetadata2XMI
 							//add an interface
 							OnAddInterface( classType );
 
-						//Add this namespace tho the collection
-						namespaceCollection.Add( classType.FullName );	
+						//Add this type name to the collection
+						addedTypeNames.Add( classType.FullName );	
 					}
 				}			
 			}
@@ -125,7 +125,7 @@ namespace AssemblyMetadata2XMI
 					// Base types from outside this assembly (System.Object, for example) are never
 					// in the collection, so no generalization is drawn to them. Interfaces have a
 					// null BaseType and are skipped.
-					if( ( classType.BaseType != null ) && ( namespaceCollection.Contains( classType.BaseType.FullName ) ) && ( namespaceCollection.Contains( classType.FullName ) ) )
+					if( ( classType.BaseType != null ) && ( addedTypeNames.Contains( classType.BaseType.FullName ) ) && ( addedTypeNames.Contains( classType.FullName ) ) )
 						umlFormater.AddGeneralization(classType.BaseType.FullName, classType.FullName, GetTypeVisibility( classType.BaseType ) );
 				}
 			}
@@ -151,10 +151,10 @@ namespace AssemblyMetadata2XMI
 						if( ( GenrateClassMethods ) && ( !classMethod.IsPrivate ) )
 						{
 							//Add return type if it is not available
-							if( namespaceCollection.Contains( classMethod.ReturnType.FullName ) == false )
+							if( addedTypeNames.Contains( classMethod.ReturnType.FullName ) == false )
 							{
-								//Add this namespace to the collection
-								namespaceCollection.Add( classMethod.ReturnType.FullName );
+								//Add this type name to the collection
+								addedTypeNames.Add( classMethod.ReturnType.FullName );
 								//Add a data type element
 								umlFormater.AddDataType( classMethod.ReturnType.FullName, Visibility.Public );
 							}
@@ -169,10 +169,10 @@ namespace AssemblyMetadata2XMI
 								if( ( GenrateClassMethods ) && ( GenrateMethodsArguments ) )
 								{
 									//Add parameter type if it is not available
-									if( namespaceCollection.Contains( paramInfo.ParameterType.FullName ) == false )
+									if( addedTypeNames.Contains( paramInfo.ParameterType.FullName ) == false )
 									{
-										//Add this namespace to the collection
-										namespaceCollection.Add( paramInfo.ParameterType.FullName );
+										//Add this type name to the collection
+										addedTypeNames.Add( paramInfo.ParameterType.FullName );
 										//Add a data type element
 										umlFormater.AddDataType( paramInfo.ParameterType.FullName, Visibility.Public );
 									}
@@ -209,10 +209,9 @@ namespace AssemblyMetadata2XMI
 							if( isIEnumerable && hasItem)
 							{
 
-								string associatedClass = "";
 								// The element type comes from the first indexer's return type; for a
 								// List<Order>, that is Order's full name.
-								associatedClass = ((MethodInfo) property.PropertyType.GetMember("get_Item")[0]).ReturnType.FullName;
+								string associatedClass = ((MethodInfo) property.PropertyType.GetMember("get_Item")[0]).ReturnType.FullName;
 
 								bool isMultiple=false;
 
@@ -239,10 +238,9 @@ namespace AssemblyMetadata2XMI
 								if(isParameterDefined)
 								{
 
-									string associatedClass = "";
 									// The first parameter of Add is taken as the element type; for
 									// Add(Order item), that is Order.
-									associatedClass = property.PropertyType.GetMethod("Add").GetParameters()[0].ParameterType.FullName;
+									string associatedClass = property.PropertyType.GetMethod("Add").GetParameters()[0].ParameterType.FullName;
                                     
 									bool isMultiple=false;
 
@@ -262,13 +260,13 @@ namespace AssemblyMetadata2XMI
 								}
 								else
 								{
-									//Add the namespace to the list
-									if( namespaceCollection.Contains( property.PropertyType.FullName ) == false )
+									//Add the type name to the list
+									if( addedTypeNames.Contains( property.PropertyType.FullName ) == false )
 									{
 										//Add the data type to the UML 
 										umlFormater.AddDataType( property.PropertyType.FullName, Visibility.Public );
-										//Add the namespace to the list
-										namespaceCollection.Add( property.PropertyType.FullName );
+										//Add the type name to the list
+										addedTypeNames.Add( property.PropertyType.FullName );
 									}
 
 									//Check if the property is not already added
@@ -287,13 +285,13 @@ namespace AssemblyMetadata2XMI
 							else
 							{
 
-							//Add the namespace to the list
-							if( namespaceCollection.Contains( property.PropertyType.FullName ) == false )
+							//Add the type name to the list
+							if( addedTypeNames.Contains( property.PropertyType.FullName ) == false )
 							{
 								//Add the data type to the UML 
 								umlFormater.AddDataType( property.PropertyType.FullName, Visibility.Public );
-								//Add the namespace to the list
-								namespaceCollection.Add( property.PropertyType.FullName );
+								//Add the type name to the list
+								addedTypeNames.Add( property.PropertyType.FullName );
 							}
 
 							//Check if the property is not already added
@@ -364,12 +362,10 @@ namespace AssemblyMetadata2XMI
 		/// </summary>
 		protected void AddMethodParameter( Type classType, MethodInfo classmethod, ParameterInfo paramInfo )
 		{
-			//string to indicate the direction of the parameter
-			string direction = "";
-			//determine the direction
+			//determine the direction of the parameter
 			// A parameter with neither IsIn nor IsOut is "in" when passed by value, and "inout"
 			// when it is a by-ref ref parameter.
-			direction = paramInfo.ParameterType.IsByRef ? "inout" : "in";
+			string direction = paramInfo.ParameterType.IsByRef ? "inout" : "in";
 			if( paramInfo.IsIn == true )
 				direction = "in";
 			if( paramInfo.IsOut == true )
