@@ -74,15 +74,15 @@ namespace AssemblyMetadata2XMI {
             // get parent tag and add package element
             XmlElement parent = GetElementById(parentId);            
             parent = GetOwnedElements(parent);
-			XmlElement datatypeElement = (XmlElement) parent.AppendChild(xmlDoc.CreateElement("UML", "Package", "UML"));
-			datatypeElement.SetAttribute("xmi.id", id);
+			XmlElement packageElement = (XmlElement) parent.AppendChild(xmlDoc.CreateElement("UML", "Package", "UML"));
+			packageElement.SetAttribute("xmi.id", id);
             // The element is cached at once so children added next resolve without searching the
             // document.
-            objectsCache[id] = datatypeElement;
+            objectsCache[id] = packageElement;
             // add other standard attributes
-            datatypeElement.SetAttribute("xmi.uid", id);
-            datatypeElement.SetAttribute("name", name);
-            datatypeElement.SetAttribute("visibility", GetVisibilityAsXmiString(visibility));
+            packageElement.SetAttribute("xmi.uid", id);
+            packageElement.SetAttribute("name", name);
+            packageElement.SetAttribute("visibility", GetVisibilityAsXmiString(visibility));
         }
 
         /// <summary>
@@ -109,19 +109,19 @@ namespace AssemblyMetadata2XMI {
 			// get the owner package
             XmlNode parent = GetElementById(ownerPackageId);
             parent = GetOwnedElements(parent);
-			// create the class
-			XmlElement classElement = (XmlElement) parent.AppendChild(xmlDoc.CreateElement("UML", "Interface", "UML"));			
-			classElement.SetAttribute("xmi.id", id);
-            objectsCache[id] = classElement;
+			// create the interface
+			XmlElement interfaceElement = (XmlElement) parent.AppendChild(xmlDoc.CreateElement("UML", "Interface", "UML"));			
+			interfaceElement.SetAttribute("xmi.id", id);
+            objectsCache[id] = interfaceElement;
 			// add other standard attributes
-			classElement.SetAttribute("xmi.uid", id);
-			classElement.SetAttribute("name", name);
-			classElement.SetAttribute("visibility", GetVisibilityAsXmiString(visibility));
+			interfaceElement.SetAttribute("xmi.uid", id);
+			interfaceElement.SetAttribute("name", name);
+			interfaceElement.SetAttribute("visibility", GetVisibilityAsXmiString(visibility));
 		    // UML requires these attributes and we can never create non-abstract class
-		    WriteBooleanAttribute(classElement, "isAbstract", true);
+		    WriteBooleanAttribute(interfaceElement, "isAbstract", true);
             // add element name
-            XmlElement className = (XmlElement) classElement.AppendChild(xmlDoc.CreateElement("UML", "ModelElement.name", "UML"));
-            className.InnerText = name;
+            XmlElement nameElement = (XmlElement) interfaceElement.AppendChild(xmlDoc.CreateElement("UML", "ModelElement.name", "UML"));
+            nameElement.InnerText = name;
 		}
 
 		public void AddClass(string ownerPackageId, string name, string id, Visibility visibility, bool isAbstract) {
@@ -139,8 +139,8 @@ namespace AssemblyMetadata2XMI {
 		    // UML requires these attributes
 		    WriteBooleanAttribute(classElement, "isAbstract", isAbstract);
             // add element name
-            XmlElement className = (XmlElement) classElement.AppendChild(xmlDoc.CreateElement("UML", "ModelElement.name", "UML"));
-            className.InnerText = name;
+            XmlElement nameElement = (XmlElement) classElement.AppendChild(xmlDoc.CreateElement("UML", "ModelElement.name", "UML"));
+            nameElement.InnerText = name;
 		}
 
         public void Save(Stream outputStream) {
@@ -190,9 +190,9 @@ namespace AssemblyMetadata2XMI {
 			// This lookup works only after AddOperation has registered classId + operationName in
 			// the cache or document.
 			XmlElement operationElement = GetElementById(classId+operationName);
-            XmlElement paramtersBlock = GetSubElement(operationElement, "BehavioralFeature.parameter");
+            XmlElement parametersBlock = GetSubElement(operationElement, "BehavioralFeature.parameter");
 
-			XmlElement parameterElement = (XmlElement) paramtersBlock.AppendChild(xmlDoc.CreateElement("UML", "Parameter", "UML"));
+			XmlElement parameterElement = (XmlElement) parametersBlock.AppendChild(xmlDoc.CreateElement("UML", "Parameter", "UML"));
             // The parameter id is the plain concatenation of class, operation and parameter names.
             // Repeats across overloads therefore produce duplicate ids.
             parameterElement.SetAttribute("xmi.id", classId + operationName + parameterName);
